@@ -1,0 +1,6 @@
+public enum AbilityType
+{
+    Support,
+    Damage,
+    Buff
+}

@@ -1,0 +1,6 @@
+public enum ClassTrait
+{
+    Warrior,
+    Ranger,
+    Mage
+}

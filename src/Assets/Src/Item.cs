@@ -1,0 +1,6 @@
+public interface Item
+{
+    string name { get; set; }
+    float attackSpeed { get; set; }
+    int damage { get; set; }
+}

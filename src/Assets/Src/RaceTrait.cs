@@ -1,0 +1,6 @@
+public enum RaceTrait
+{
+    Elf,
+    Goblin,
+    Human
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+[System.Serializable]
+public class TowerTier
+{
+    public List<ButtonPreset> buttonPresets;
+}
