@@ -48,9 +48,9 @@ public class CrossbowTower : BasicTower
         if (isNextAttackBuffed == true)
         {
             isNextAttackBuffed = false;
-            basedamage += 10;
+            damage += 10;
             base.DealDamage(enemy);
-            basedamage -= 10;
+            damage -= 10;
         }
         else
         {

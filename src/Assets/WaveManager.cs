@@ -55,9 +55,9 @@ public class WaveManager : MonoBehaviour
     private void StartNextWave()
     {
         Wave currentWave = waves[currentWaveIndex % 8]; // Logic to determine the current wave
+        isWaveActive = true;
         StartCoroutine(SpawnWave(currentWave));
         currentWaveIndex++;
-        isWaveActive = true;
     }
 
     private IEnumerator SpawnWave(Wave wave)

@@ -139,9 +139,9 @@ public class BasicTower : MonoBehaviour, Tower
 
     public void ApplyItemAttributes(Item i)
     {
-        damage += i.damage;
+        basedamage += i.damage;
 
-        attackCooldown = attackCooldown * (1 - i.attackSpeed);
+        baseattackCooldown = baseattackCooldown * (1 - i.attackSpeed);
     }
 
     public virtual void DealDamage(Enemy enemy)

@@ -12,7 +12,7 @@ public class MultiHitTower : BasicTower
         name = "MultiHit Tower";
         this.GetComponent<LineRenderer>().enabled = false;
 
-        this.attackCooldown = 1.3f;
+        this.baseattackCooldown = 1.3f;
         this.basedamage = 50;
         this.classTrait = ClassTrait.Ranger;
         this.raceTrait = RaceTrait.Human;

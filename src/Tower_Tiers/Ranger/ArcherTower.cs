@@ -85,7 +85,7 @@ public class ArcherTower : BasicTower
     void ActivateBuff()
     {
         this.basedamage += 5;
-        this.attackCooldown -= 0.1f;
+        this.baseattackCooldown -= 0.1f;
 
         buffActive = true;
     }
@@ -93,7 +93,7 @@ public class ArcherTower : BasicTower
     void RemoveBuff()
     {
         this.basedamage -= 5;
-        this.attackCooldown += 0.1f;
+        this.baseattackCooldown += 0.1f;
 
         buffActive = false;
     }

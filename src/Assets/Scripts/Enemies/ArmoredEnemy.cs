@@ -26,8 +26,6 @@ public class ArmoredEnemy : NormalEnemy, Enemy
             lastHeal = Time.time;
         }
 
-        MoveTowardsTarget();
-
         Vector3 targetPostitionOffset = new Vector3(0, 5, 0); // Adjust the offset as needed
         ownHealthBar.transform.position = Vector3.MoveTowards(ownHealthBar.transform.position, transform.position + targetPostitionOffset, moveSpeed * Time.deltaTime);
     }

@@ -8,7 +8,7 @@ public class NormalEnemy : MonoBehaviour, Enemy
     public float magicResist { get; set; } = 50;
     public int tier { get; set; } = 1;
     public float moveSpeed { get; set; } = 10;
-    private float standardMoveSpeed { get; set; } = 10;
+    private float standardMoveSpeed { get; set; }
     [SerializeField]
     private Transform[] waypoints;
     public int waypointindex;
@@ -108,6 +108,10 @@ public class NormalEnemy : MonoBehaviour, Enemy
 
     public void CheckSlow()
     {
+        if (standardMoveSpeed == 0)
+        {
+            standardMoveSpeed = moveSpeed;
+        }
         if(Time.time < lastSlowApplied + 2f)
         {
             moveSpeed = standardMoveSpeed * 0.75f;

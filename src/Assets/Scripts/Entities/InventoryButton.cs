@@ -61,10 +61,10 @@ public class InventoryButton : MonoBehaviour, IPointerEnterHandler, IPointerExit
     }
 
     public void RemoveTower() {
+        inv.towers.Remove(tower);
         tower = null;
         text.text = "";
         button.enabled = false;
-        inv.towers.RemoveAt(0);
     }
 
     public void OnPointerEnter(PointerEventData eventData)
