@@ -63,16 +63,16 @@ public static class Play
                 Engine.Frame();
             }
         }
-        else if (verb == "show")
-        {
-            Show(argument);
-        }
-        else if (verb != "")
-        {
-            Console.WriteLine("unknown command or name: " + line);
-        }
         else
         {
+            if (verb == "show")
+            {
+                Show(argument);
+            }
+            else if (verb != "")
+            {
+                Console.WriteLine("unknown command or name: " + line);
+            }
             return;
         }
         Engine.Frame();
