@@ -268,7 +268,7 @@ namespace UnityEngine
                 return type.GetGenericTypeDefinition() == typeof(List<>) && Serialized(type.GetGenericArguments()[0]);
             }
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
-                || ((type.Attributes & TypeAttributes.Serializable) != 0 && type.Assembly != typeof(object).Assembly);
+                || (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly);
         }
 
         private static object CopyValue(object value, Dictionary<Object, Object> copies)
