@@ -88,6 +88,18 @@ public abstract class GameTest : IDisposable
         Click(tile);
     }
 
+    // set-up: each tower bought and placed on the next tile beside the path
+    protected static List<(int x, int y)> PlaceBesidePath(params string[] towers)
+    {
+        List<(int x, int y)> tiles = TilesBesidePath();
+        for (int i = 0; i < towers.Length; i++)
+        {
+            Buy(towers[i]);
+            Place(1, tiles[i]);
+        }
+        return tiles;
+    }
+
     protected static TowerTile Tile((int x, int y) tile)
     {
         Vector3 position = new Vector3(10 * tile.x, 190 - 10 * tile.y);

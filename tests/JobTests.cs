@@ -208,13 +208,7 @@ public class JobTests : GameTest
     {
         Run("press Start");
         Player.gold = 20;
-        List<(int x, int y)> tiles = TilesBesidePath();
-        string[] towers = { "MeleeTower", "DarkKnight", "HunterTower", "LongbowTower" };
-        for (int i = 0; i < 4; i++)
-        {
-            Buy(towers[i]);
-            Place(1, tiles[i]);
-        }
+        List<(int x, int y)> tiles = PlaceBesidePath("MeleeTower", "DarkKnight", "HunterTower", "LongbowTower");
         Click(tiles[0]);
         Assert.Equal("Damage: 50", Text("TowerDamage"));
 
@@ -270,13 +264,7 @@ public class JobTests : GameTest
     {
         Run("press Start");
         Player.gold = 20;
-        List<(int x, int y)> tiles = TilesBesidePath();
-        string[] towers = { "ArcherTower", "DarkKnight", "MeleeTower", "HunterTower" };
-        for (int i = 0; i < 4; i++)
-        {
-            Buy(towers[i]);
-            Place(1, tiles[i]);
-        }
+        List<(int x, int y)> tiles = PlaceBesidePath("ArcherTower", "DarkKnight", "MeleeTower", "HunterTower");
         int gold = Player.gold;
         Run("press WaveStart");
         Assert.True(WaitUntil(() => GameObject.Find("Projectile(Clone)") != null, 20));
@@ -290,13 +278,7 @@ public class JobTests : GameTest
     {
         Run("press Start");
         Player.gold = 20;
-        List<(int x, int y)> tiles = TilesBesidePath();
-        string[] towers = { "LongbowTower", "MageTower", "HunterTower" };
-        for (int i = 0; i < 3; i++)
-        {
-            Buy(towers[i]);
-            Place(1, tiles[i]);
-        }
+        List<(int x, int y)> tiles = PlaceBesidePath("LongbowTower", "MageTower", "HunterTower");
         Image bar = Tile(tiles[0]).tower.transform.Find("ManaBar(Clone)").Find("Blue").GetComponent<Image>();
         Waves.currentWaveIndex = 3;
         Run("press WaveStart");

@@ -30,13 +30,7 @@ public class RuleTests : GameTest
     {
         Run("press Start");
         Player.gold = 20;
-        List<(int x, int y)> tiles = TilesBesidePath();
-        string[] towers = { "ArcherTower", "HunterTower", "MeleeTower", "SlowTower", "DarkKnight" };
-        for (int i = 0; i < 5; i++)
-        {
-            Buy(towers[i]);
-            Place(1, tiles[i]);
-        }
+        List<(int x, int y)> tiles = PlaceBesidePath("ArcherTower", "HunterTower", "MeleeTower", "SlowTower", "DarkKnight");
         Assert.Equal("Tower: 4 / 4", Text("Towers"));
         Assert.Equal("DarkKnight (1)", Text("Bench1"));
 
