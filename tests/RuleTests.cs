@@ -20,6 +20,7 @@ public class RuleTests : GameTest
         enemy.TakeDamage(60, DamageType.True);
         Assert.Equal(270, enemy.health);
         enemy.TakeDamage(270, DamageType.True);
+        enemy.TakeDamage(60, DamageType.True);
         Run("wait 0.1");
         Assert.Empty(Enemies<ArmoredEnemy>());
         Assert.Equal("XP: 1 / 10", Text("XP"));
@@ -172,6 +173,33 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void Towers_strike_the_nearest_enemies_they_can_hit()
+    {
+        Run("press Start");
+        Player.gold = 6;
+        List<(int x, int y)> tiles = TilesBesidePath();
+        Buy("MeleeTower");
+        Place(1, tiles[0]);
+        Buy("MultiHitTower");
+        Place(1, tiles.Last());
+        Vector3 melee = Tile(tiles[0]).tower.transform.position + new Vector3(0, 0, 1);
+        Vector3 multi = Tile(tiles.Last()).tower.transform.position + new Vector3(0, 0, 1);
+        GameObject baseEnemy = Waves.waves[0].enemies[0].enemyPrefab;
+        Run("wait 2");
+
+        // the nearest is found first: the multi-hit tower still shoots all three
+        List<BaseEnemy> near = Enumerable.Range(1, 3).Select(i => Object.Instantiate(baseEnemy, multi + new Vector3(5 * i, 0, 0), Quaternion.identity).GetComponent<BaseEnemy>()).ToList();
+        Run("wait 0.5");
+        Assert.All(near, e => Assert.True(e.health < e.maxHealth));
+
+        // a flying enemy nearer than a ground one: the melee tower strikes the ground one
+        BaseEnemy ground = Object.Instantiate(baseEnemy, melee + new Vector3(15, 0, 0), Quaternion.identity).GetComponent<BaseEnemy>();
+        Object.Instantiate(Waves.waves[6].enemies[0].enemyPrefab, melee, Quaternion.identity);
+        Run("wait 0.1");
+        Assert.True(ground.health < ground.maxHealth);
+    }
+
+    [Fact]
     public void Abilities_and_hits_change_their_own_towers_stats()
     {
         Run("press Start");
@@ -207,7 +235,7 @@ public class RuleTests : GameTest
         crossbow.crit = 0;
         crossbow.UseAbility();
         crossbow.DealDamage(enemy);
-        Assert.Equal(100 - 26 - 20, enemy.health);
+        Assert.Equal(100 - 26, enemy.health);
         Bench(2).GetComponent<BasicTower>().DealDamage(enemy);
         Assert.Equal(1, enemy.dotStacks);
         Bench(3).GetComponent<BasicTower>().DealDamage(enemy);

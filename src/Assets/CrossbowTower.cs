@@ -55,9 +55,9 @@ public class CrossbowTower : BasicTower
         else
         {
             mana += 10;
+            base.DealDamage(enemy);
         }
         blueImage.fillAmount = (float)mana / maxMana;
-        base.DealDamage(enemy);
     }
     public override void UseAbility()
     {

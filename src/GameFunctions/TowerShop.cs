@@ -9,6 +9,7 @@ public class TowerShop : MonoBehaviour
     [SerializeField] public TowerTier[] towerTiers;
     [SerializeField] private GameObject lManagerGameObj;
     private LevelManager lManager;
+    private static System.Random rnd = new System.Random();
 
     void Start()
     {
@@ -69,7 +70,7 @@ public class TowerShop : MonoBehaviour
 
         for(int i = 0; i < buttons.Length; i++)
         {
-            int random = new System.Random().Next(100);
+            int random = rnd.Next(100);
             int start = 0;
             int tier = 1;
             foreach (float o in currentPossibilities)
@@ -90,7 +91,7 @@ public class TowerShop : MonoBehaviour
                 tier = 5;
             }
             List<ButtonPreset> list = towerTiers[tier - 1].buttonPresets;
-            int rand = new System.Random().Next(list.Count);
+            int rand = rnd.Next(list.Count);
             buttons[i].ApplyPreset(list[rand]);
         }
     }

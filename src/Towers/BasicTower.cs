@@ -49,6 +49,8 @@ public class BasicTower : MonoBehaviour, Tower
 
     [SerializeField] private PanelOpener panelOpener;
 
+    private static System.Random rnd = new System.Random();
+
     public void HandleTowerSold()
     {
         foreach(var go in gameObjects)
@@ -66,17 +68,19 @@ public class BasicTower : MonoBehaviour, Tower
     public bool AutoAttack(int damage)
     {
         Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, range);
+        // Scan from the farthest to the nearest, so that each enemy is the nearest yet and the list ends with the three nearest
+        Array.Sort(colliders, (a, b) => Vector3.Distance(transform.position, b.transform.position).CompareTo(Vector3.Distance(transform.position, a.transform.position)));
         float nearestDistance = Mathf.Infinity;
         Enemy nearestEnemy = null;
 
         // Create a list to store nearby enemies
         List<Enemy> nearbyEnemies = new List<Enemy>();
 
-        // Find the nearest enemy with the "Enemy" script attached
+        // Find the nearest enemy with the "Enemy" script attached that this tower can hit
         foreach (Collider2D collider in colliders)
         {
             Enemy enemy = collider.GetComponent<Enemy>();
-            if (enemy != null && enemy.transform != null)
+            if (enemy != null && enemy.transform != null && (ranged || !enemy.isFlying))
             {
                 float distance = Vector3.Distance(this.transform.position, enemy.transform.position);
                 if (distance < nearestDistance)
@@ -146,7 +150,7 @@ public class BasicTower : MonoBehaviour, Tower
 
     public virtual void DealDamage(Enemy enemy)
     {
-        if(new System.Random().Next(100) < crit)
+        if(rnd.Next(100) < crit)
         {
             enemy.TakeDamage(2 * damage, damageType);
         }

@@ -148,7 +148,8 @@ public class NormalEnemy : MonoBehaviour, Enemy
         newDamage = Mathf.Max(newDamage, 0);
         health-=newDamage;
         redImage.fillAmount = health / maxHealth;
-        if (health <= 0) {
+        // only the hit that takes the last health kills: a second hit in the same frame finds it dead already
+        if (health <= 0 && health + newDamage > 0) {
             Die();
         }
     }
