@@ -6,11 +6,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of shared/jobs.md, through the commands a player types.
+// One test a job of the game, through the commands a player types.
 public class JobTests : GameTest
 {
     [Fact]
-    public void J01_start_opens_the_game()
+    public void Start_opens_the_game()
     {
         Run("press Start");
         Assert.Equal("100", Text("Life"));
@@ -24,14 +24,14 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J02_exit_quits()
+    public void Exit_quits()
     {
         Run("press Exit");
         Assert.True(Engine.quit);
     }
 
     [Fact]
-    public void J03_the_map_has_a_path_from_top_to_bottom_and_tower_tiles_elsewhere()
+    public void The_map_has_a_path_from_top_to_bottom_and_tower_tiles_elsewhere()
     {
         Run("press Start");
         List<(int x, int y)> path = Path();
@@ -58,7 +58,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J04_the_hud_follows_the_player()
+    public void The_hud_follows_the_player()
     {
         Run("press Start");
         LevelManager levelManager = Find<LevelManager>("LevelManager");
@@ -72,7 +72,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J05_buying_an_offer_puts_it_on_the_bench()
+    public void Buying_an_offer_puts_it_on_the_bench()
     {
         Run("press Start");
         string name = Text("Shop1Name");
@@ -85,7 +85,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J06_reroll_draws_new_offers_for_two_gold()
+    public void Reroll_draws_new_offers_for_two_gold()
     {
         Run("press Start", "press Shop1");
         int gold = Player.gold;
@@ -102,7 +102,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J07_buying_xp_levels_up_at_the_threshold()
+    public void Buying_xp_levels_up_at_the_threshold()
     {
         Run("press Start", "press BuyXP");
         Assert.Equal("XP: 4 / 10", Text("XP"));
@@ -115,7 +115,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J08_a_bench_tower_goes_onto_a_free_tower_tile_only()
+    public void A_bench_tower_goes_onto_a_free_tower_tile_only()
     {
         Run("press Start");
         Buy("ArcherTower");
@@ -137,7 +137,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J09_e_over_a_bench_tower_sells_it()
+    public void E_over_a_bench_tower_sells_it()
     {
         Run("press Start");
         Buy("ArcherTower");
@@ -149,7 +149,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_e_over_a_placed_tower_sells_it()
+    public void E_over_a_placed_tower_sells_it()
     {
         Run("press Start");
         Buy("ArcherTower");
@@ -165,7 +165,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_clicking_a_placed_tower_opens_its_panel_and_empty_ground_closes_it()
+    public void Clicking_a_placed_tower_opens_its_panel_and_empty_ground_closes_it()
     {
         Run("press Start");
         Buy("ArcherTower");
@@ -184,7 +184,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_a_third_copy_merges_into_one_level_two_tower()
+    public void A_third_copy_merges_into_one_level_two_tower()
     {
         Run("press Start");
         Player.gold = 20;
@@ -204,7 +204,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_two_warrior_kinds_add_damage_and_two_goblin_kinds_add_gold()
+    public void Two_warrior_kinds_add_damage_and_two_goblin_kinds_add_gold()
     {
         Run("press Start");
         Player.gold = 20;
@@ -219,7 +219,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_start_wave_spawns_the_next_wave_at_the_paths_start()
+    public void Start_wave_spawns_the_next_wave_at_the_paths_start()
     {
         Run("press Start", "press WaveStart");
         Assert.Equal("Wave: 1", Text("WaveCount"));
@@ -246,7 +246,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_an_enemy_that_gets_through_costs_ten_life()
+    public void An_enemy_that_gets_through_costs_ten_life()
     {
         Run("press Start", "wait 2");
         Waves.currentWaveIndex = 3;
@@ -260,7 +260,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_towers_hit_and_kill_enemies_for_xp_and_gold()
+    public void Towers_hit_and_kill_enemies_for_xp_and_gold()
     {
         Run("press Start");
         Player.gold = 20;
@@ -274,7 +274,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_abilities_fire_when_the_mana_bar_is_full()
+    public void Abilities_fire_when_the_mana_bar_is_full()
     {
         Run("press Start");
         Player.gold = 20;
@@ -300,7 +300,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J18_each_enemy_kind_has_its_own_stats()
+    public void Each_enemy_kind_has_its_own_stats()
     {
         Run("press Start", "wait 2");
         foreach (GameObject prefab in Waves.waves.SelectMany(w => w.enemies).Select(e => e.enemyPrefab).Distinct())
@@ -340,7 +340,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J19_the_boss_drops_an_item_that_a_tower_equips()
+    public void The_boss_drops_an_item_that_a_tower_equips()
     {
         Run("press Start");
         Buy("HunterTower");
@@ -363,7 +363,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J20_escape_opens_the_exit_menu_whose_buttons_answer_only_while_open()
+    public void Escape_opens_the_exit_menu_whose_buttons_answer_only_while_open()
     {
         Run("press Start", "press Yes", "key Escape");
         Assert.False(Engine.quit);
