@@ -168,9 +168,9 @@ public class BasicTower : MonoBehaviour, Tower
 
     public void SpawnProjectile(Enemy enemy)
     {
-        GameObject prefabInstance = Instantiate(projectile) as GameObject;
+        GameObject prefabInstance = Instantiate(projectile);
 
-        Projectile projScript = prefabInstance.gameObject.GetComponent<Projectile>();
+        Projectile projScript = prefabInstance.GetComponent<Projectile>();
 
         projScript.tower = this;
         projScript.enemy = enemy;
@@ -187,7 +187,7 @@ public class BasicTower : MonoBehaviour, Tower
 
         for (int i = 0; i < steps; i++)
         {
-            float rad = (float)i / (float)steps * 2 * Mathf.PI;
+            float rad = (float)i / steps * 2 * Mathf.PI;
 
             var x = 1 * Mathf.Cos(rad);
             var y = 1 * Mathf.Sin(rad);

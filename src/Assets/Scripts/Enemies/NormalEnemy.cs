@@ -52,7 +52,7 @@ public class NormalEnemy : MonoBehaviour, Enemy
         Vector3 targetPostitionOffset = new Vector3(0, 5, 0); // Adjust the offset as needed
 
         ownHealthBar.transform.position = transform.position + targetPostitionOffset;
-        waveManager = waveManagerObject.gameObject.GetComponent<WaveManager>();
+        waveManager = waveManagerObject.GetComponent<WaveManager>();
         health = health * (waveManager.currentWaveIndex / 8 + 1);
         maxHealth = health;
     }

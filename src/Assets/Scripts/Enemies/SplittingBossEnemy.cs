@@ -43,7 +43,7 @@ public class SplittingBossEnemy : NormalEnemy, Enemy
         for (int i = 0; i < numberOfSpawns; i++) {
             Vector3 spawnPosition = transform.position + Random.insideUnitSphere * 4f;
 
-            GameObject spawn = Instantiate(normalEnemyPrefab, spawnPosition, Quaternion.identity);
+            Instantiate(normalEnemyPrefab, spawnPosition, Quaternion.identity);
         }
         base.Die();
     }   
