@@ -11,8 +11,8 @@ public class Projectile : MonoBehaviour
     {
         if (this.transform != null)
         {
-            Vector3 eins = new Vector3(0, 0, -1);
-            this.transform.position = tower.transform.position + eins;
+            Vector3 offset = new Vector3(0, 0, -1);
+            this.transform.position = tower.transform.position + offset;
         }
     }
 
