@@ -69,7 +69,8 @@ public class BasicTower : MonoBehaviour, Tower
     {
         Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, range);
         // Scan from the farthest to the nearest, so that each enemy is the nearest yet and the list ends with the three nearest
-        Array.Sort(colliders, (a, b) => Vector3.Distance(transform.position, b.transform.position).CompareTo(Vector3.Distance(transform.position, a.transform.position)));
+        float[] negativeDistances = Array.ConvertAll(colliders, c => -Vector3.Distance(transform.position, c.transform.position));
+        Array.Sort(negativeDistances, colliders);
         float nearestDistance = Mathf.Infinity;
         Enemy nearestEnemy = null;
 
